@@ -79,6 +79,7 @@ public class Ads_Manager : MonoBehaviour
 		// Set before the SDK call, so CheckInitialization does not start a second initialization.
 		this.isAdInitialized = true;
 		MobileAds.Initialize(this.appID);
+		this.InitUnityAds();
 		// An ADSUNLOCK of 0, which is also the result when the key was never stored, means ads are
 		// requested. Any other value skips every request.
 		if (PlayerPrefs.GetInt("ADSUNLOCK").Equals(0))
@@ -126,6 +127,10 @@ public class Ads_Manager : MonoBehaviour
 
 	public void ShowSmallAdmobBanner()
 	{
+		if (PlayerPrefs.GetInt("ADSUNLOCK").Equals(0) && this.SmallBannerOnceLoaded && this.CheckInitialization())
+		{
+			this.smallbannerView.Show();
+		}
 	}
 
 	public void HideSmallAdmobBanner()
@@ -195,6 +200,10 @@ public class Ads_Manager : MonoBehaviour
 
 	public void ShowInterstitial()
 	{
+		if (PlayerPrefs.GetInt("ADSUNLOCK").Equals(0) && this.CheckInitialization() && this.interstitial.IsLoaded())
+		{
+			this.interstitial.Show();
+		}
 	}
 
 	public void HandleAdLoaded(object sender, EventArgs args)
@@ -314,6 +323,7 @@ public class Ads_Manager : MonoBehaviour
 
 	private void showRespawnWarning()
 	{
+		GamePlay.instance.videoNotAvailable.SetActive(false);
 	}
 
 	/// <summary>
@@ -353,6 +363,12 @@ public class Ads_Manager : MonoBehaviour
 
 	public void Show_Unity_Admob()
 	{
+		if (PlayerPrefs.GetInt("ADSUNLOCK").Equals(0) && Advertisement.IsReady("video"))
+		{
+			Advertisement.Show("video");
+			return;
+		}
+		this.ShowInterstitial();
 	}
 
 	public static Ads_Manager Instance;

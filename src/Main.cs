@@ -571,7 +571,10 @@ public class Main : MonoBehaviour
 			if (Application.internetReachability != NetworkReachability.NotReachable)
 			{
 				Invoke("enableVideoBtn", 1);
-				// The flag tells the ad manager that this reward came from the store button.
+				// The flags tell the ad manager that this reward came from the store button; a level's
+				// flag left set would be tested first.
+				Ads_Manager.Instance.respawnReward = false;
+				Ads_Manager.Instance.coinsReward = false;
 				Ads_Manager.Instance.storeReward = true;
 				Ads_Manager.Instance.ShowUnityRewardedVideoAd();
 			}

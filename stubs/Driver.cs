@@ -49,7 +49,7 @@ public static class Driver
 	private static AsyncOperation loading;
 
 	/// <summary>
-	/// A new launch of the program: no objects, time at 0, no prefs, online.
+	/// A new launch of the program: no objects, time at 0, no prefs; the phone's network stays.
 	/// </summary>
 	public static void Reset()
 	{
@@ -65,7 +65,6 @@ public static class Driver
 		Driver.realTime = Driver.scaledTime = 0;
 		Time.timeScale = 1f;
 		PlayerPrefs.values.Clear();
-		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		Advertisement.isInitialized = false;
 		Advertisement.testResult = ShowResult.Finished;
 		RCC_Settings.Instance.useAccelerometerForSteering = false;

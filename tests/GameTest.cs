@@ -19,6 +19,7 @@ public abstract class GameTest : IDisposable
 	protected GameTest()
 	{
 		Console.SetOut(this.output);
+		UnityEngine.Application.internetReachability = UnityEngine.NetworkReachability.ReachableViaLocalAreaNetwork;
 	}
 
 	/// <summary>

@@ -76,6 +76,7 @@ public class LevelTests : GameTest
 		this.Type("offline\ntouch Fall\ntouch Fall\ntouch Fall\nclick GamePlay.respawnClicked");
 		Assert.NotNull(Driver.Find("videoNotAvailable"));
 		Assert.DoesNotContain("LevelFail", this.Type("wait 7"));
+		Assert.Null(Driver.Find("videoNotAvailable"));
 		this.Type("click GamePlay.respawnOnBtn");
 		Assert.Contains("car: car0 at (0, 1, 0)", this.Type("show"));
 	}
