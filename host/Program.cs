@@ -53,7 +53,7 @@ public static class Program
 				Program.Command(words);
 			}
 		}
-		catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException)
+		catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentNullException)
 		{
 			Console.WriteLine("can't read: " + line);
 		}
