@@ -111,7 +111,7 @@ public static class Program
 	/// </summary>
 	private static void Touch(string name, bool enter)
 	{
-		GameObject car = Driver.Active().FirstOrDefault(go => go.tag == "Player");
+		GameObject car = Program.Car();
 		GameObject trigger = Driver.Find(name);
 		if (car == null || trigger == null)
 		{
@@ -120,6 +120,11 @@ public static class Program
 		}
 		car.transform.position = trigger.transform.position;
 		Driver.Trigger(car, trigger, enter);
+	}
+
+	private static GameObject Car()
+	{
+		return Driver.Active().FirstOrDefault(go => go.tag == "Player");
 	}
 
 	private static void Show()
@@ -134,7 +139,7 @@ public static class Program
 		{
 			Console.WriteLine("road: " + LevelLoading.instance.roadMat.mainTexture.name);
 		}
-		GameObject car = Driver.Active().FirstOrDefault(go => go.tag == "Player");
+		GameObject car = Program.Car();
 		if (car != null)
 		{
 			Console.WriteLine("car: " + car.name + " at " + car.transform.position);

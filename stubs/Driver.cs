@@ -137,7 +137,7 @@ public static class Driver
 			Driver.Wake(go);
 			return;
 		}
-		foreach (GameObject each in Driver.Tree(go).Where(each => each.activeSelf))
+		foreach (GameObject each in Driver.Live(go).ToList())
 		{
 			foreach (MonoBehaviour script in each.components.OfType<MonoBehaviour>().Where(script => script.awoken && script.enabled).ToList())
 			{
@@ -152,33 +152,40 @@ public static class Driver
 	/// </summary>
 	private static void Wake(GameObject go)
 	{
-		foreach (MonoBehaviour script in go.components.OfType<MonoBehaviour>().ToList())
+		foreach (GameObject each in Driver.Live(go))
 		{
-			if (!script.awoken)
+			foreach (MonoBehaviour script in each.components.OfType<MonoBehaviour>().ToList())
 			{
-				script.awoken = true;
-				Driver.Send(script, "Awake");
+				if (!script.awoken)
+				{
+					script.awoken = true;
+					Driver.Send(script, "Awake");
+				}
+				if (script.enabled && each.activeInHierarchy)
+				{
+					Driver.Send(script, "OnEnable");
+					Driver.starting.Add(script);
+				}
 			}
-			if (script.enabled && go.activeInHierarchy)
-			{
-				Driver.Send(script, "OnEnable");
-				Driver.starting.Add(script);
-			}
-		}
-		foreach (GameObject child in Enumerable.Range(0, go.transform.childCount).Select(i => go.transform.GetChild(i).gameObject).Where(child => child.activeSelf).ToList())
-		{
-			Driver.Wake(child);
 		}
 	}
 
-	private static IEnumerable<GameObject> Tree(GameObject go)
+	/// <summary>
+	/// The object and, parents before children, those below it that are active themselves through
+	/// every level: what is active in the hierarchy when it is.
+	/// </summary>
+	private static IEnumerable<GameObject> Live(GameObject go)
 	{
 		yield return go;
 		for (int i = 0; i < go.transform.childCount; i++)
 		{
-			foreach (GameObject each in Driver.Tree(go.transform.GetChild(i).gameObject))
+			GameObject child = go.transform.GetChild(i).gameObject;
+			if (child.activeSelf)
 			{
-				yield return each;
+				foreach (GameObject each in Driver.Live(child))
+				{
+					yield return each;
+				}
 			}
 		}
 	}
@@ -309,7 +316,7 @@ public static class Driver
 	/// </summary>
 	public static IEnumerable<GameObject> Active()
 	{
-		return Driver.objects.Where(go => go.transform.parent == null).ToList().SelectMany(Driver.Tree).Where(go => go.activeInHierarchy);
+		return Driver.objects.Where(go => go.transform.parent == null && go.activeSelf).ToList().SelectMany(Driver.Live);
 	}
 
 	public static GameObject Find(string name)
