@@ -236,6 +236,7 @@ public class Ads_Manager : MonoBehaviour
 
 	public void HandleInterstitialClosed(object sender, EventArgs args)
 	{
+		this.interstitial.Destroy();
 		this.RequestInterstitial();
 	}
 

@@ -18,10 +18,12 @@ public class Collectables : MonoBehaviour
 			GamePlay.collectableValue++;
 			GamePlay.instance.setCollectableValue();
 			// The coin's mesh is hidden and its first child is shown at once. The object itself is
-			// destroyed 0.5 s later.
+			// destroyed 0.5 s later, or at once when the next coin is taken before that.
 			col.gameObject.GetComponent<MeshRenderer>().enabled = false;
 			GameObject gameObject = col.gameObject.transform.GetChild(0).gameObject;
 			gameObject.gameObject.SetActive(true);
+			this.destroy();
+			base.CancelInvoke("destroy");
 			this.destroyObject = col.gameObject;
 			base.Invoke("destroy", 0.5f);
 			return;

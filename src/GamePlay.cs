@@ -160,6 +160,7 @@ public class GamePlay : MonoBehaviour
 		// The first tick comes after 2 s and later ticks every 1 s. The fifth tick, at about 6
 		// scaled seconds, closes the panel and fails the level.
 		this.timer = 0;
+		this.respawnTimerBtn.GetComponent<Image>().fillAmount = 0f;
 		this.isRounine = true;
 		LevelLoading.instance.freezePlayer();
 		this.respawnRoutine = base.StartCoroutine(this.respawnTimerRoutine(2f));

@@ -111,5 +111,10 @@ namespace GoogleMobileAds.Api
 				this.OnAdClosed?.Invoke(this, EventArgs.Empty);
 			}
 		}
+
+		public void Destroy()
+		{
+			this.loaded = false;
+		}
 	}
 }

@@ -40,10 +40,12 @@ public class LevelTests : GameTest
 	public void ACoinCountsTenAndIsGoneHalfASecondLater()
 	{
 		this.StartLevel(2);
-		Assert.Contains("collectableTxt = 20", this.Type("touch Coin1\ntouch Coin2\nshow"));
-		Assert.NotNull(Driver.Find("coinEffect"));
+		this.Type("touch Coin1");
 		Assert.False(Driver.Find("Coin1").GetComponent<MeshRenderer>().enabled);
+		Assert.Contains("collectableTxt = 20", this.Type("touch Coin2\nshow"));
+		Assert.NotNull(Driver.Find("coinEffect"));
 		this.Type("wait 0.6");
+		Assert.Null(Driver.Find("Coin1"));
 		Assert.Null(Driver.Find("Coin2"));
 	}
 
