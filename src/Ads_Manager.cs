@@ -14,8 +14,8 @@ public class Ads_Manager : MonoBehaviour
 {
 	private void Awake()
 	{
-		// -1 is SleepTimeout.NeverSleep, so the screen stays on for as long as the app runs.
-		Screen.sleepTimeout = -1;
+		// The screen stays on for as long as the app runs.
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		// A copy arriving with a later scene destroys itself, so Instance stays the first object
 		// and keeps its loaded ad views.
 		if (Ads_Manager.Instance != null)
@@ -249,10 +249,8 @@ public class Ads_Manager : MonoBehaviour
 
 	public void InitUnityAds()
 	{
-		string text = null;
-		text = this.unityAdID;
 		// A missing game ID is only logged, and Unity Ads stays uninitialized.
-		if (string.IsNullOrEmpty(text))
+		if (string.IsNullOrEmpty(this.unityAdID))
 		{
 			Debug.LogError("Failed to initialize Unity Ads. Game ID is null or empty.");
 			return;
@@ -267,7 +265,7 @@ public class Ads_Manager : MonoBehaviour
 			return;
 		}
 		// The same test-mode flag that swaps the AdMob IDs is passed to Unity Ads.
-		Advertisement.Initialize(text, this.enableTestMode);
+		Advertisement.Initialize(this.unityAdID, this.enableTestMode);
 	}
 
 	public void ShowUnityVideoAd()
@@ -293,7 +291,7 @@ public class Ads_Manager : MonoBehaviour
 	public void ShowUnityRewardedVideoAd()
 	{
 		ShowOptions showOptions = new ShowOptions();
-		showOptions.resultCallback = new Action<ShowResult>(this.HandleShowResult);
+		showOptions.resultCallback = this.HandleShowResult;
 		if (Advertisement.IsReady("rewardedVideo"))
 		{
 			Advertisement.Show("rewardedVideo", showOptions);
