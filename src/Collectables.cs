@@ -20,8 +20,7 @@ public class Collectables : MonoBehaviour
 			// The coin's mesh is hidden and its first child is shown at once. The object itself is
 			// destroyed 0.5 s later, or at once when the next coin is taken before that.
 			col.gameObject.GetComponent<MeshRenderer>().enabled = false;
-			GameObject gameObject = col.gameObject.transform.GetChild(0).gameObject;
-			gameObject.gameObject.SetActive(true);
+			col.transform.GetChild(0).gameObject.SetActive(true);
 			this.destroy();
 			base.CancelInvoke("destroy");
 			this.destroyObject = col.gameObject;

@@ -45,10 +45,9 @@ public class GamePlay : MonoBehaviour
 		this.pausePanel.SetActive(true);
 		this.pauseImg.SetActive(true);
 		this.pauseImg.GetComponent<DOTweenAnimation>().DORestart(false);
-		GameObject[] array = this.pauseBtns;
-		for (int i = 0; i < array.Length; i++)
+		foreach (GameObject pauseBtn in this.pauseBtns)
 		{
-			array[i].GetComponent<DOTweenAnimation>().DORestart(false);
+			pauseBtn.GetComponent<DOTweenAnimation>().DORestart(false);
 		}
 		this.customAdsPanel.SetActive(true);
 		// A timeScale of 0.001 nearly freezes play but is not 0. Scaled waits run 1000 times
@@ -75,8 +74,7 @@ public class GamePlay : MonoBehaviour
 		}
 		this.playGuiSound();
 		this.dummyPanel.SetActive(true);
-		string name = SceneManager.GetActiveScene().name;
-		AsyncOperation asyncOperation = SceneManager.LoadSceneAsync(name);
+		SceneManager.LoadSceneAsync(SceneManager.GetActiveScene().name);
 	}
 
 	public void main()
@@ -109,7 +107,6 @@ public class GamePlay : MonoBehaviour
 		}
 		this.loadingTime++;
 		base.StartCoroutine(this.loading());
-		yield break;
 	}
 
 	public void nextLevel()
@@ -119,12 +116,12 @@ public class GamePlay : MonoBehaviour
 		{
 			this.winSound.SetActive(false);
 		}
-		int num = PlayerPrefs.GetInt("OpenedLevel");
+		int openedLevel = PlayerPrefs.GetInt("OpenedLevel");
 		// On the last level the number is not advanced, and the rate panel shows instead.
-		if (num != Main.totalLevels)
+		if (openedLevel != Main.totalLevels)
 		{
 			// The level number is saved before restart reloads the scene.
-			PlayerPrefs.SetInt("OpenedLevel", num + 1);
+			PlayerPrefs.SetInt("OpenedLevel", openedLevel + 1);
 			this.dummyPanel.SetActive(true);
 			this.restart();
 			return;
@@ -197,7 +194,6 @@ public class GamePlay : MonoBehaviour
 			this.respawnPanel.SetActive(false);
 			this.levelFailed();
 		}
-		yield break;
 	}
 
 	public void openControls()
@@ -229,11 +225,11 @@ public class GamePlay : MonoBehaviour
 		// Alpha 0.7 is applied once, and later calls do nothing.
 		if (!this.isControlsSet)
 		{
-			foreach (GameObject gameObject in this.controlBtns)
+			foreach (GameObject controlBtn in this.controlBtns)
 			{
-				Color color = gameObject.GetComponent<Image>().color;
+				Color color = controlBtn.GetComponent<Image>().color;
 				color.a = 0.7f;
-				gameObject.GetComponent<Image>().color = color;
+				controlBtn.GetComponent<Image>().color = color;
 			}
 			this.isControlsSet = true;
 		}
@@ -251,9 +247,9 @@ public class GamePlay : MonoBehaviour
 
 	private void setStarColors(int starNumber)
 	{
-		foreach (GameObject gameObject in this.stars)
+		foreach (GameObject star in this.stars)
 		{
-			gameObject.GetComponent<Image>().color = this.dummyColor.GetComponent<Image>().color;
+			star.GetComponent<Image>().color = this.dummyColor.GetComponent<Image>().color;
 		}
 		// starNumber is a zero-based index and must be below stars.Length. A value of 3 lights
 		// four stars and offers the rate button.
@@ -295,7 +291,6 @@ public class GamePlay : MonoBehaviour
 	{
 		yield return new WaitForSecondsRealtime(wait);
 		this.main();
-		yield break;
 	}
 
 	public void doubleReward(Button btn)
@@ -319,27 +314,25 @@ public class GamePlay : MonoBehaviour
 	{
 		yield return new WaitForSecondsRealtime(1f);
 		this.coinsWarningImg.SetActive(false);
-		yield break;
 	}
 
 	private IEnumerator enableCoinsBtn(Button btn)
 	{
 		yield return new WaitForSecondsRealtime(1f);
 		btn.interactable = true;
-		yield break;
 	}
 
 	public void rewardCoins()
 	{
 		// The win already credited coins times 10, so this adds the same amount again. Example: 7
 		// coins shows 140 and adds 70.
-		int num = GamePlay.collectableValue * 10;
-		num *= 2;
-		this.coinTxtWin.text = num + string.Empty;
-		int num2 = PlayerPrefs.GetInt("Coins");
-		num2 += num / 2;
-		PlayerPrefs.SetInt("Coins", num2);
-		this.coinsTxt.text = num2 + string.Empty;
+		int doubledCoins = GamePlay.collectableValue * 10;
+		doubledCoins *= 2;
+		this.coinTxtWin.text = doubledCoins + string.Empty;
+		int coins = PlayerPrefs.GetInt("Coins");
+		coins += doubledCoins / 2;
+		PlayerPrefs.SetInt("Coins", coins);
+		this.coinsTxt.text = coins + string.Empty;
 		this.doubleCoinBtn.SetActive(false);
 	}
 

@@ -36,7 +36,6 @@ public class complete : MonoBehaviour
 		LevelLoading.instance.levelProgressionAnalytics(2);
 		Ads_Manager.Instance.Show_Unity_Admob();
 		yield return null;
-		yield break;
 	}
 
 	public void wait()
@@ -46,19 +45,18 @@ public class complete : MonoBehaviour
 
 	public void setWinPlayerPrefs()
 	{
-		int num = PlayerPrefs.GetInt("OpenedLevel");
+		int openedLevel = PlayerPrefs.GetInt("OpenedLevel");
 		// PlayedLevel only ever rises, so replaying an earlier level leaves it unchanged.
-		if (num > PlayerPrefs.GetInt("PlayedLevel"))
+		if (openedLevel > PlayerPrefs.GetInt("PlayedLevel"))
 		{
-			PlayerPrefs.SetInt("PlayedLevel", num);
+			PlayerPrefs.SetInt("PlayedLevel", openedLevel);
 		}
-		int num2 = PlayerPrefs.GetInt("Coins");
-		int num3 = GamePlay.collectableValue;
+		int coins = PlayerPrefs.GetInt("Coins");
 		// Coins are credited on every win, replays included. Example: 500 stored plus 7 coins
 		// gives 570.
-		num2 += num3 * 10;
-		PlayerPrefs.SetInt("Coins", num2);
-		GamePlay.instance.coinsTxt.text = num2 + string.Empty;
+		coins += GamePlay.collectableValue * 10;
+		PlayerPrefs.SetInt("Coins", coins);
+		GamePlay.instance.coinsTxt.text = coins + string.Empty;
 	}
 
 	public GameObject complete_panel;
