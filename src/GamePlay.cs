@@ -158,14 +158,14 @@ public class GamePlay : MonoBehaviour
 		// scaled seconds, closes the panel and fails the level.
 		this.timer = 0;
 		this.respawnTimerBtn.GetComponent<Image>().fillAmount = 0f;
-		this.isRounine = true;
+		this.isRoutine = true;
 		LevelLoading.instance.freezePlayer();
 		this.respawnRoutine = base.StartCoroutine(this.respawnTimerRoutine(2f));
 	}
 
 	public void respawnClicked()
 	{
-		this.isRounine = false;
+		this.isRoutine = false;
 		// Clearing the flag and stopping the routine both end the countdown, so the timeout cannot
 		// fail the level while the video plays.
 		base.StopCoroutine(this.respawnRoutine);
@@ -183,7 +183,7 @@ public class GamePlay : MonoBehaviour
 		this.timer++;
 		if (this.timer < 5)
 		{
-			if (this.isRounine)
+			if (this.isRoutine)
 			{
 				this.respawnRoutine = base.StartCoroutine(this.respawnTimerRoutine(1f));
 			}
@@ -406,7 +406,7 @@ public class GamePlay : MonoBehaviour
 
 	private int timer;
 
-	private bool isRounine;
+	private bool isRoutine;
 
 	public GameObject rateBtn;
 
